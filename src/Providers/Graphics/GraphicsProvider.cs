@@ -60,7 +60,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.Graphics
                 String msg =
                     "Exception while finding if Aero is enabled: " + e.Message;
                 LOG.Warn(msg, e);
-                LogWindowsEventWarning(msg + e.Message, WindowsEventCodes.WmiAeroEnabledError);
+                LogWindowsEventWarning(msg, WindowsEventCodes.WmiAeroEnabledError);
                 // ignore
             }
 
@@ -78,7 +78,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.Graphics
             {
                 String msg = "Error while fetching values from WMI: " + e.Message;
                 LOG.Warn(msg, e);
-                LogWindowsEventWarning(msg + e.Message, WindowsEventCodes.WmiProviderGraphicsExecuted);
+                LogWindowsEventWarning(msg, WindowsEventCodes.WmiProviderGraphicsExecuted);
                 // no results
                 return;
             }
@@ -132,7 +132,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.Graphics
             catch (Exception e)
             {
                 LOG.WarnFormat("Error iterating on Graphics. Fetched {0} records. Exception is: {1}", graphicsDataClassList.Count, e.Message);
-                LogWindowsEventWarning("Error iterating on Graphics. Fetched {0} records. Exception is: {1}" + graphicsDataClassList.Count + e.Message, WindowsEventCodes.WmiIterateGraphicError);
+                LogWindowsEventWarning(String.Format("Error iterating on Graphics. Fetched {0} records. Exception is: {1}", graphicsDataClassList.Count, e.Message), WindowsEventCodes.WmiIterateGraphicError);
             }
             #endregion
 
